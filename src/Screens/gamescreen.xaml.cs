@@ -39,12 +39,8 @@ namespace SilverPuzzle.Screens
         internal Uri _gameMusicSource = new Uri("../Music/DST-FallenRobot.mp3", UriKind.Relative);
         internal Uri _tutorialMusicSource = new Uri("../Music/DST-Azum.mp3", UriKind.Relative);
         internal Uri _creditsMusicSource = new Uri("../Music/DST-BlueChill.mp3", UriKind.Relative);
-        /// <summary>
-        /// The move and action sources are never assigned here, so their media elements are added
-        /// with no source.
-        /// </summary>
-        internal Uri _moveSoundSource;
-        internal Uri _actionSoundSource;
+        internal Uri _moveSoundSource = new Uri("../Sounds/Move.mp3", UriKind.Relative);
+        internal Uri _actionSoundSource = new Uri("../Sounds/Action.mp3", UriKind.Relative);
 
         private ScoreboardModel _scoreboard;
 

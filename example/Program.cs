@@ -26,7 +26,11 @@ while ((line = Console.ReadLine()) != null)
     if (words.Length == 0) continue;
     if (words.Length == 2 && new[] { "click", "enter", "leave" }.Contains(words[0]))
     {
-        if (!Plugin.Mouse(words[0], words[1])) screen.WriteLine("(nothing named " + words[1] + " is shown)");
+        if (!Plugin.Mouse(words[0], words[1]))
+        {
+            screen.WriteLine("(nothing named " + words[1] + " is shown)");
+            continue;
+        }
     }
     else if (words.Length == 1 && Enum.TryParse(words[0], true, out Key key) && Enum.IsDefined(key)) Plugin.Key(key);
     else

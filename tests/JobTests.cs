@@ -135,7 +135,7 @@ namespace SilverPuzzle.Tests
             // The placeholder music lasts about a second.
             Thread.Sleep(1100);
             Plugin.Frame();
-            var music = Plugin.Visible().OfType<MediaElement>().Single(m => m.Source.OriginalString.EndsWith("DST-Azum.mp3"));
+            var music = Plugin.Visible().OfType<MediaElement>().Single(m => m.Source.OriginalString == "../Music/DST-Azum.mp3");
             Assert.True(Plugin.IsPlaying(music));
             Assert.True(music.Position < TimeSpan.FromSeconds(0.5));
             Assert.False(Game.Playing("Action.mp3"));

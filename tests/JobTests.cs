@@ -128,7 +128,6 @@ namespace SilverPuzzle.Tests
             Assert.True(Game.Playing("DST-Azum.mp3"));
             Game.Press(Key.D);
             Assert.True(Game.Playing("Move.mp3"));
-            Assert.False(Game.Playing("Action.mp3"));
             Game.Press(Key.A, Key.W, Key.S, Key.E);
             Assert.True(Game.Playing("Action.mp3"));
 

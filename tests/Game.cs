@@ -33,8 +33,8 @@ namespace SilverPuzzle.Tests
         {
             Plugin.Start(new App());
             Plugin.Frame();
-            StartTexts = Plugin.Visible().OfType<FrameworkElement>().Where(e => !string.IsNullOrEmpty(e.Name)).DistinctBy(e => e.Name)
-                .ToDictionary(e => e.Name, e => Text(e.Name));
+            StartTexts = Plugin.Visible().OfType<FrameworkElement>().Where(e => !string.IsNullOrEmpty(e.Name))
+                .DistinctBy(e => e.Name).ToDictionary(e => e.Name, e => Text(e.Name));
             StartMedia = Plugin.Visible().OfType<MediaElement>().Where(Plugin.IsPlaying).Select(m => m.Source.OriginalString).ToList();
         }
 

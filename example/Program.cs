@@ -24,6 +24,8 @@ while ((line = Console.ReadLine()) != null)
 {
     string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
     if (words.Length == 0) continue;
+    // The frames the plug-in ran while the player was reading.
+    Plugin.Frame();
     if (words.Length == 2 && new[] { "click", "enter", "leave" }.Contains(words[0]))
     {
         if (!Plugin.Mouse(words[0], words[1]))

@@ -18,7 +18,7 @@ namespace SilverPuzzle.Tests
 {
     /// <summary>
     /// Drives the game as the example does: App started on the stand-in plug-in, keys and clicks sent
-    /// in, one frame after each, results read from what is shown.
+    /// in, a frame before and after each, results read from what is shown.
     /// </summary>
     static class Game
     {
@@ -50,6 +50,7 @@ namespace SilverPuzzle.Tests
         {
             foreach (Key key in keys)
             {
+                Plugin.Frame();
                 Plugin.Key(key);
                 Plugin.Frame();
             }
@@ -57,6 +58,7 @@ namespace SilverPuzzle.Tests
 
         public static void Mouse(string action, string name)
         {
+            Plugin.Frame();
             Assert.True(Plugin.Mouse(action, name), name + " is not shown");
             Plugin.Frame();
         }

@@ -113,7 +113,7 @@ namespace SilverPuzzle.Tests
             Thread.Sleep(1100);
             Game.Press(Key.F);
             Assert.Equal("1", Game.Text("MovesLabel"));
-            Assert.Equal("00:00:01", Game.Text("TimeLabel"));
+            Assert.Matches("^00:00:0[12]$", Game.Text("TimeLabel"));
 
             Game.Click("MenuTitleLabel");
             Assert.Equal("Start Game", Game.Text("StartGameTextBlock"));

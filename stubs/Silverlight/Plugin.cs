@@ -82,13 +82,11 @@ namespace Silverlight
 
         private static void Run(Action action)
         {
-            try { action(); }
-            catch (Exception exception) { Application.Current.OnUnhandledException(exception); }
-            while (Deployment.Current.Dispatcher.TryDequeue(out Action queued))
+            do
             {
-                try { queued(); }
+                try { action(); }
                 catch (Exception exception) { Application.Current.OnUnhandledException(exception); }
-            }
+            } while (Deployment.Current.Dispatcher.TryDequeue(out action));
         }
     }
 }

@@ -63,9 +63,9 @@ namespace SilverPuzzle
             EntityManager.Update(_frameTime);
             EntityManager.Draw(_frameTime);
 
-            // Taken after Update and Draw, so the time spent in them is counted in the next
-            // frame's time.
-            _lastFrameTime = DateTime.Now;
+            // Advanced to the time this frame was measured at, so the time spent in Update and
+            // Draw is counted in the next frame's time.
+            _lastFrameTime += _frameTime;
         }
 
         private void LayoutRoot_Loaded(object sender, RoutedEventArgs e)

@@ -94,6 +94,18 @@ namespace SilverPuzzle.Tests
         }
 
         [Fact]
+        public void TutorialSolvedByTheKeyThatEndsStepTwoStaysSolved()
+        {
+            Game.Click("HowToPlayTextBlock");
+            // A jumble that happens to leave every piece right.
+            foreach (var tile in Game.Entities<TileModel>()) tile.Solve();
+            Game.Press(Key.W, Key.A, Key.S, Key.D, Key.Q, Key.E);
+            Assert.Equal("Congratulations! You have completed the puzzle.", Game.Bubble);
+            Game.Press(Key.F);
+            Assert.True(Game.Entities<TileModel>().All(t => t.IsSolved));
+        }
+
+        [Fact]
         public void CreditsPlayTheirMusicUntilBack()
         {
             Game.Click("CreditsTextBlock");

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Silverlight;
@@ -34,6 +35,9 @@ namespace SilverPuzzle.Tests
             tile.Flip();
             Assert.False(tile.IsSolved);
             tile.Rotate(TileModel.RotateAction.LEFT);
+            Assert.True(tile.IsSolved);
+            tile.Rotate(TileModel.RotateAction.LEFT);
+            tile.Solve();
             Assert.True(tile.IsSolved);
         }
 
@@ -79,21 +83,36 @@ namespace SilverPuzzle.Tests
         }
 
         [Fact]
-        public void SoundAskedForBeforeItsMediaOpensPlaysOnceItOpens()
+        public void SoundsAskedForBeforeTheirMediaOpenPlayOnceInTurnAsTheyOpen()
         {
             Assert.False(SoundManager.Add(new MediaElement()));
-            var source = new Uri("/Music/DST-Azum.mp3", UriKind.Relative);
-            SoundManager.Play(source, false);
-            Assert.Equal(source, SoundManager.PlayQueue.Peek());
+            var first = new Uri("/Music/DST-Azum.mp3", UriKind.Relative);
+            var second = new Uri("/Music/DST-BlueChill.mp3", UriKind.Relative);
+            SoundManager.Play(first, false);
+            SoundManager.Play(second, false);
 
-            var media = new MediaElement { Source = source };
-            Assert.True(SoundManager.Add(media));
-            Assert.False(SoundManager.Add(media));
+            var secondMedia = new MediaElement { Source = second };
+            Assert.True(SoundManager.Add(secondMedia));
+            Plugin.Frame();
+            Assert.False(Plugin.IsPlaying(secondMedia));
+            var firstMedia = new MediaElement { Source = first };
+            Assert.True(SoundManager.Add(firstMedia));
+            Assert.False(SoundManager.Add(firstMedia));
             Plugin.Frame();
             Assert.Empty(SoundManager.PlayQueue);
-            Assert.True(Plugin.IsPlaying(media));
-            SoundManager.Stop(source);
-            Assert.False(Plugin.IsPlaying(media));
+            Assert.True(Plugin.IsPlaying(firstMedia));
+            Assert.True(Plugin.IsPlaying(secondMedia));
+
+            // A loop that was stopped does not carry over to a later single play.
+            SoundManager.Play(second, true);
+            SoundManager.Stop(second);
+            Assert.False(Plugin.IsPlaying(secondMedia));
+            SoundManager.Play(second, false);
+            // The placeholder sounds last about a second.
+            Thread.Sleep(1100);
+            Plugin.Frame();
+            Assert.False(Plugin.IsPlaying(firstMedia));
+            Assert.False(Plugin.IsPlaying(secondMedia));
         }
     }
 }

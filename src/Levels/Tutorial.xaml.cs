@@ -310,11 +310,14 @@ namespace SilverPuzzle.Levels {
         }
 
         /// <summary>
-        /// Once solved, only the Escape handler remains, and the cursor is hidden.
+        /// Once solved, no step is active, only the Escape handler remains, and the cursor is
+        /// hidden.
         /// </summary>
         private void DoPuzzleCheck() {
             if (TileGrid.CheckIsPuzzleSolved()) {
                 MainPage.GetGameScreen().PuzzleComplete();
+                _tutorialProgress["Tutorial2"] = false;
+                _tutorialProgress["Tutorial3"] = false;
                 MainPage.GetInstance().KeyUp -= MainPage_KeyUp1;
                 MainPage.GetInstance().KeyUp -= MainPage_KeyUp2;
                 MainPage.GetInstance().KeyUp -= MainPage_KeyUp3;

@@ -32,10 +32,10 @@ namespace SilverPuzzle.Manager {
                 _soundCanvas = value;
             }
         }
-        public static Queue<Uri> PlayQueue{
+        public static Queue<KeyValuePair<Uri, bool>> PlayQueue{
             get {
                 if (_playQueue == null) {
-                    _playQueue = new Queue<Uri>();
+                    _playQueue = new Queue<KeyValuePair<Uri, bool>>();
                 }
                 return _playQueue;
             }
@@ -46,7 +46,7 @@ namespace SilverPuzzle.Manager {
 
         private static Dictionary<Uri, MediaElement> _openMedia;
         private static Canvas _soundCanvas;
-        private static Queue<Uri> _playQueue;
+        private static Queue<KeyValuePair<Uri, bool>> _playQueue;
 
         internal static bool Add(MediaElement me) {
             // Rejects a MediaElement with no source, or a source or element already registered.
@@ -74,13 +74,12 @@ namespace SilverPuzzle.Manager {
                 SoundCanvas.Children.Contains(me)) {
                 OpenMedia.Add(me.Source, me);
             }
-            // Only the head of the queue is checked. A queued sound for a different source blocks
-            // later ones until its own media opens.
-            if (PlayQueue.Count > 0 &&
-                PlayQueue.Peek() == me.Source) {
-                // Sounds played after a delayed open always loop, whatever repeat value was first
-                // requested.
-                Play(PlayQueue.Dequeue(), true);
+            // Queued sounds play in turn: a sound waits for the media of those ahead of it, and
+            // plays with the repeat value first requested.
+            while (PlayQueue.Count > 0 && PlayQueue.Peek().Key != null &&
+                OpenMedia.ContainsKey(PlayQueue.Peek().Key)) {
+                var queued = PlayQueue.Dequeue();
+                Play(queued.Key, queued.Value);
             }
         }
 
@@ -88,9 +87,10 @@ namespace SilverPuzzle.Manager {
             if (meUri != null && OpenMedia.ContainsKey(meUri)) {
                 OpenMedia[meUri].Position = new TimeSpan(0);
                 OpenMedia[meUri].Play();
+                // Detached first, so a source loops through one handler at most and a single play
+                // does not loop.
+                OpenMedia[meUri].MediaEnded -= SoundManager_MediaEnded;
                 if (repeat) {
-                    // Each repeat adds the MediaEnded handler again. Calling Play twice with
-                    // repeat on the same source before it ends fires the handler twice per loop.
                     OpenMedia[meUri].MediaEnded += SoundManager_MediaEnded;
                 }
             }
@@ -100,7 +100,7 @@ namespace SilverPuzzle.Manager {
             else {
                 // A null Uri is queued too. It is never dequeued, because no opened source equals
                 // null.
-                PlayQueue.Enqueue(meUri);
+                PlayQueue.Enqueue(new KeyValuePair<Uri, bool>(meUri, repeat));
             }
         }
 

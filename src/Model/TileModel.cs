@@ -109,10 +109,9 @@ namespace SilverPuzzle.Model {
 
         internal void Solve() {
             if (Rotation.Angle != 0) {
-                // A negative angle gives a negative remainder and falls to default. For example,
-                // -90 % 360 is -90, which yields case -1, so no rotation is undone. A multiple of
-                // 360 also reaches default.
-                switch ((int)(Rotation.Angle % 360) / 90) {
+                // The remainder is taken into 0 to 359, so a negative angle such as -90 is undone
+                // as 270. A multiple of 360 reaches default.
+                switch ((int)((Rotation.Angle % 360 + 360) % 360) / 90) {
                 case 1:
                     Rotate(RotateAction.LEFT);
                     break;

@@ -53,8 +53,8 @@ namespace SilverPuzzle.Levels {
 
         public Tutorial() {
             InitializeComponent();
-            Loaded += Level1_Loaded;
-            Unloaded += Level1_Unloaded;
+            Loaded += Tutorial_Loaded;
+            Unloaded += Tutorial_Unloaded;
 
             // The path is relative to the package, so the image loads asynchronously after
             // construction.
@@ -99,7 +99,7 @@ namespace SilverPuzzle.Levels {
             _tutorialProgress.Add("Tutorial3", false);
         }
 
-        private void Level1_Loaded(object sender, RoutedEventArgs e) {
+        private void Tutorial_Loaded(object sender, RoutedEventArgs e) {
             SoundManager.Play(MainPage.GetGameScreen()._tutorialMusicSource, true);
             GoToTutorialStep1();            
         }
@@ -143,7 +143,7 @@ namespace SilverPuzzle.Levels {
             MainPage.GetInstance().KeyUp += MainPage_KeyUp3;
         }
 
-        private void Level1_Unloaded(object sender, RoutedEventArgs e) {
+        private void Tutorial_Unloaded(object sender, RoutedEventArgs e) {
             SoundManager.Stop(MainPage.GetGameScreen()._tutorialMusicSource);
             _puzzleImage.Source = null;
             // TileGrid is read before its own removal. Removing the grid first would make this

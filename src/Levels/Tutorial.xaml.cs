@@ -23,7 +23,7 @@ namespace SilverPuzzle.Levels {
                 // after Unloaded has run.
                 if (_tileCursorId != Guid.Empty &&
                      EntityManager.Entities.Keys.Contains(_tileCursorId.ToString())) {
-                    return (TileCursorModel)(object)EntityManager.Entities[_tileCursorId.ToString()];
+                    return (TileCursorModel)EntityManager.Entities[_tileCursorId.ToString()];
                 }
                 return null;
             }
@@ -32,7 +32,7 @@ namespace SilverPuzzle.Levels {
             get {
                 if (_tileGridId != Guid.Empty &&
                      EntityManager.Entities.Keys.Contains(_tileGridId.ToString())) {
-                    return (TileGridModel)(object)EntityManager.Entities[_tileGridId.ToString()];
+                    return (TileGridModel)EntityManager.Entities[_tileGridId.ToString()];
                 }
                 return null;
             }

@@ -52,8 +52,6 @@ namespace SilverPuzzle
 
         private void GameLoop(object sender, EventArgs e)
         {
-            RenderingEventArgs renderArgs = e as RenderingEventArgs;
-
             // Measured from the end of the previous frame, so the first frame's time includes
             // everything since construction.
             _frameTime = DateTime.Now - _lastFrameTime;
@@ -78,9 +76,7 @@ namespace SilverPuzzle
         /// </summary>
         internal static GameScreen GetGameScreen()
         {
-            GameScreen result = GetInstance().Content as GameScreen;
-
-            return result;
+            return GetInstance().Content as GameScreen;
         }
     }
 }

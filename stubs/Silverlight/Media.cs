@@ -82,8 +82,6 @@ namespace System.Windows.Media
         public Rect Rect { get; set; }
     }
 
-    public class RenderingEventArgs : EventArgs { }
-
     public static class CompositionTarget
     {
         /// <summary>
@@ -91,7 +89,7 @@ namespace System.Windows.Media
         /// </summary>
         public static event EventHandler Rendering;
 
-        internal static void OnRendering() { Rendering?.Invoke(null, new RenderingEventArgs()); }
+        internal static void OnRendering() { Rendering?.Invoke(null, EventArgs.Empty); }
     }
 }
 

@@ -76,10 +76,8 @@ namespace SilverPuzzle.Levels {
             LayoutRoot.Children.Add(tileGrid._uiElement as TileGridView);
 
             var widthOfImage = LayoutRoot.Width / _tileCount.X;
-            var heightOfImage = LayoutRoot.Height / _tileCount.Y;
 
-            // The cursor is square and sized from the width only. The height computed above is
-            // unused by it.
+            // The cursor is square and sized from the width only.
             var tileCursor = new TileCursorModel((int)widthOfImage);
             EntityManager.Add(tileCursor);
             (tileGrid._uiElement as TileGridView).LayoutRoot.Children.Add(

@@ -86,7 +86,7 @@ namespace SilverPuzzle.Levels
             LayoutRoot.Children.Add(((TileGridView)grid._uiElement));
 
             // create a tile cursor
-            int cursor_width = (int)LayoutRoot.Width / (int)_tileCount.X, cursor_height = (int)LayoutRoot.Height / (int)_tileCount.Y;
+            int cursor_width = (int)LayoutRoot.Width / (int)_tileCount.X;
             
             TileCursorModel cursor = new TileCursorModel(cursor_width);
             EntityManager.Add(cursor);

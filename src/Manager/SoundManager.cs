@@ -85,7 +85,7 @@ namespace SilverPuzzle.Manager {
 
         internal static void Play(Uri meUri, bool repeat) {
             if (meUri != null && OpenMedia.ContainsKey(meUri)) {
-                OpenMedia[meUri].Position = new TimeSpan(0);
+                OpenMedia[meUri].Position = TimeSpan.Zero;
                 OpenMedia[meUri].Play();
                 // Detached first, so a source loops through one handler at most and a single play
                 // does not loop.
